@@ -1,0 +1,244 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Xunit;
+
+// The jobs of shared/jobs.md through the example's scene; one class, so none run in parallel.
+public class GameTests
+{
+    Example e;
+    readonly StringWriter heard = new StringWriter();
+
+    public GameTests()
+    {
+        PlayerPrefs.DeleteAll();
+        Console.SetOut(heard);
+    }
+
+    void Begin(params string[] lines)
+    {
+        e = Example.Build();
+        Run(lines);
+    }
+
+    void Run(params string[] lines) => Array.ForEach(lines, line => Assert.True(e.Run(line)));
+
+    void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1200 && !done(); i++) Run("frames 1");
+    }
+
+    // Taps as the ball reaches the middle of its tile when the next tile lies the other way.
+    void Steer(int frames, Func<bool> done = null)
+    {
+        for (int i = 0; i < frames && done?.Invoke() != true; i++)
+        {
+            var p = e.Ball.transform.position;
+            var places = CubeSpawn.cs.Select(t => t.GetComponent<cube>().Target).ToList();
+            int k = places.FindIndex(t => Math.Abs(t.x - p.x) <= 1 && Math.Abs(t.z - p.z) <= 1);
+            bool right = places[k + 1].x > places[k].x, centred = e.Ball.Right ? p.x >= places[k].x : p.z >= places[k].z;
+            Run(right != e.Ball.Right && centred ? "tap" : "frames 1");
+        }
+        Assert.False(e.Ball.Dead);
+    }
+
+    [Fact]
+    public void Start_menu_waits_and_start_begins_the_run()
+    {
+        ObscuredPrefs.SetInt("BT", 7);
+        Begin("frames 30");
+        var alpha = e.Menu.StartT.color.a;
+        Run("frames 10");
+        Assert.NotEqual(alpha, e.Menu.StartT.color.a);
+        Assert.Equal("7", e.Menu.PlayTime.text);
+        Assert.True(e.Ball.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal("(0.00, 2.75, 0.00)", e.Ball.transform.position.ToString());
+        Run("start", "frames 1");
+        Assert.Contains("sound start", heard.ToString());
+        Assert.False(e.Menu.Startmuen.activeSelf);
+    }
+
+    [Fact]
+    public void Path_tiles_fly_onto_places_one_step_apart()
+    {
+        Begin();
+        Until(() => CubeSpawn.cs.Count == 1);
+        Assert.Equal("(10.00, 20.00, 10.00)", CubeSpawn.cs[0].transform.position.ToString());
+        Run("frames 120");
+        var places = CubeSpawn.cs.Select(t => t.transform.position).ToList();
+        Assert.Equal(e.Spawner.MaxCount + 1, places.Count);
+        for (int i = 1; i < 10; i++)
+            Assert.Contains((places[i] - places[i - 1]).ToString(), new[] { "(2.00, 0.00, 0.00)", "(0.00, 0.00, 2.00)" });
+        Assert.Equal(places[1].x > 0, e.Ball.Right);
+    }
+
+    [Fact]
+    public void Ball_rolls_along_its_heading_and_a_tap_turns_it()
+    {
+        Begin("frames 60", "start", "frames 1");
+        bool right = e.Ball.Right;
+        Run("tap", "frames 1");
+        Assert.Contains("sound turn", heard.ToString());
+        var from = e.Ball.transform.position;
+        Run("frames 30");
+        var moved = e.Ball.transform.position - from;
+        Assert.Equal(0, right ? moved.x : moved.z);
+        Assert.InRange(right ? moved.z : moved.x, 2.08f, 2.09f);
+        Assert.InRange(e.Ball.MoveSpeed, 250.4f, 250.5f);
+    }
+
+    [Fact]
+    public void Rolling_off_kills_the_ball_and_stops_the_run()
+    {
+        Begin("frames 60", "start");
+        Until(() => e.Ball.Dead);
+        Assert.Null(e.Ball.cs.Player);
+        Run("frames 40");
+        Assert.True(e.Menu.DeadMuen.activeSelf && e.Menu.BakcImage.fillAmount > 0.95f);
+        var shown = e.Menu.PlayTime.text;
+        heard.GetStringBuilder().Clear();
+        Run("frames 120", "tap");
+        Assert.Equal(shown, e.Menu.PlayTime.text);
+        Assert.Empty(heard.ToString());
+    }
+
+    [Fact]
+    public void Passed_tiles_sink_and_new_ones_are_laid()
+    {
+        Begin("frames 60", "start");
+        GameObject first = CubeSpawn.cs[0], last = CubeSpawn.cs.Last();
+        Steer(120);
+        Assert.DoesNotContain(first, CubeSpawn.cs);
+        Assert.True(first.transform.position.y < -40);
+        Assert.NotSame(last, CubeSpawn.cs.Last());
+        Run("frames 60");
+        Assert.False(first);
+    }
+
+    // The rotator's job too: the gem spins.
+    [Fact]
+    public void Gems_ride_their_tiles_spin_pay_when_touched_and_go_with_their_tiles()
+    {
+        Begin("frames 60", "start");
+        e.Spawner.DiaRia = 11;
+        Diamond[] Gems() => UnityEngine.Object.FindObjectsOfType<Diamond>();
+        Assert.Empty(Gems());
+        Steer(900, () => Gems().Any());
+        var gem = Gems()[0];
+        var turn = gem.transform.rotation.eulerAngles.y;
+        Run("frames 2");
+        Assert.Equal(turn + 3, gem.transform.rotation.eulerAngles.y, 0.01);
+        Assert.Equal((gem.Target.position + new Vector3(0, 2.75f, 0)).ToString(), gem.transform.position.ToString());
+        Assert.InRange(gem.Quad.localPosition.y, 0.001f, 0.25f);
+        Steer(600, () => !gem);
+        Assert.Contains("sound gem", heard.ToString());
+        Assert.Equal(1, ObscuredPrefs.GetInt("Dia"));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "Effect");
+        gem = Gems()[0];
+        UnityEngine.Object.Destroy(gem.Target.gameObject);
+        Run("frames 2");
+        Assert.False(gem);
+    }
+
+    [Fact]
+    public void Time_counts_the_best_is_kept_and_restart_starts_over()
+    {
+        Begin("frames 60", "start");
+        Steer(130);
+        Assert.Equal("2", e.Menu.PlayTime.text);
+        Until(() => e.Ball.Dead);
+        Run("frames 40");
+        var old = CubeSpawn.cs.ToList();
+        Run("restart", "frames 30");
+        Assert.Equal(2, heard.ToString().Split("sound start").Length - 1);
+        Assert.True(ObscuredPrefs.GetInt("BT") >= 2);
+        Assert.Equal(ObscuredPrefs.GetInt("BT").ToString(), e.Menu.PlayTime.text);
+        Assert.Equal("(0.00, 2.75, 0.00)", e.Ball.transform.position.ToString());
+        Assert.True(old[0].transform.localScale.x < 0.1f && !CubeSpawn.cs.Contains(old[0]));
+        Run("frames 31");
+        Assert.All(old, t => Assert.False(t));
+    }
+
+    [Fact]
+    public void Outline_shows_a_beaten_best_and_an_early_restart_is_refused_but_saves_it()
+    {
+        ObscuredPrefs.SetInt("BT", 1);
+        Begin("frames 60", "start");
+        Steer(70);
+        Assert.False(e.Menu.O.enabled);
+        Steer(60);
+        Assert.True(e.Menu.O.enabled);
+        Until(() => e.Ball.Dead);
+        Run("restart");
+        Assert.True(e.Ball.Dead);
+        Assert.Equal(e.Menu.PlayTime.text, ObscuredPrefs.GetInt("BT").ToString());
+    }
+
+    [Fact]
+    public void Sound_button_mutes_and_unmutes()
+    {
+        Begin("frames 1", "sound", "start");
+        Assert.Empty(heard.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
+        Run("sound");
+        Assert.True(e.Menu.al.enabled);
+        Assert.Same(e.Menu.Sounds[0], e.Menu.Sound.image.sprite);
+        Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
+    }
+
+    [Fact]
+    public void Stored_mute_skin_and_purchases_are_restored_at_start()
+    {
+        PlayerPrefs.SetInt("Sound", 1);
+        PlayerPrefs.SetInt("ci", 2);
+        PlayerPrefs.SetInt("buy3", 1);
+        Begin("frames 1");
+        Assert.False(e.Menu.al.enabled);
+        Assert.Same(e.Menu.Sounds[1], e.Menu.Sound.image.sprite);
+        Assert.Equal("skin2", e.Shop.m.mainTexture.name);
+        Assert.Equal(new[] { false, true, true, false }, e.Skins.Select(s => s.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void Shop_panel_swings_in_and_out()
+    {
+        Begin("frames 1", "shop", "frames 30");
+        Assert.True(e.Menu.ShipMeun.activeSelf);
+        Run("shop", "frames 60");
+        Assert.False(e.Menu.ShipMeun.activeSelf);
+    }
+
+    // The balance's job too: the shop shows it.
+    [Fact]
+    public void Buying_a_skin_spends_gems_only_when_they_cover_it()
+    {
+        ObscuredPrefs.SetInt("Dia", 12);
+        Begin("frames 1", "skin 3", "skin 2");
+        Assert.Equal("sound failed\nsound work\n", heard.ToString());
+        Assert.Equal("2", e.Shop.co.text);
+        Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("buy2"), PlayerPrefs.GetInt("buy3") });
+        Assert.Equal(new[] { false, true }, new[] { e.Skins[2].gameObject.activeSelf, e.Skins[3].gameObject.activeSelf });
+    }
+
+    [Fact]
+    public void Choosing_a_bought_skin_puts_its_texture_on()
+    {
+        PlayerPrefs.SetInt("buy3", 1);
+        Begin("frames 1", "skin 3");
+        Assert.Equal("skin3", e.Shop.m.mainTexture.name);
+        Assert.Equal(3, PlayerPrefs.GetInt("ci"));
+        Assert.Contains("sound choose", heard.ToString());
+    }
+
+    [Fact]
+    public void Camera_follows_the_ball_and_eases_the_background()
+    {
+        Begin("frames 60", "start");
+        Steer(180);
+        Vector3 rig = e.Ball.cs.transform.position, ball = e.Ball.transform.position;
+        Assert.InRange(rig.x + rig.z, ball.x + ball.z - 6, ball.x + ball.z - 1);
+        Assert.Contains(e.Ball.cs.cs, c => c.ToString() == Camera.main.backgroundColor.ToString());
+    }
+}
