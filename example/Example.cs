@@ -1,5 +1,4 @@
-// Plays the engine's part: builds in code the scene that the scripts expect, then reads the
-// player's touches and the buttons' clicks from standard input, one command a line.
+// Plays the engine's part: builds the scene in code, then feeds the player's input from stdin.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -35,28 +34,27 @@ public class Example
     {
         Engine.Clear();
         var e = new Example();
-        // Prefabs stay out of play; their copies play.
+        // Prefabs stay out of play, their copies play.
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
 
-        var rig = Add<CameraSync>("Camera rig");
-        (rig.Stime, rig.Timer) = (10, 5);
-        rig.cs = new[] { new Color(0.9f, 0.6f, 0.5f, 1), new Color(0.5f, 0.7f, 0.9f, 1), new Color(0.6f, 0.9f, 0.6f, 1) };
-        var camera = Add<Camera>("Main Camera", rig.transform);
+        var camera = Add<Camera>("Main Camera");
         camera.gameObject.tag = "MainCamera";
-        camera.transform.localPosition = new Vector3(-10, 15, -10);
+        var rig = camera.gameObject.AddComponent<CameraSync>();
+        (rig.Stime, rig.Timer) = (10, 5);
+        rig.cs = new Color[] { new(0.9f, 0.6f, 0.5f, 1), new(0.5f, 0.7f, 0.9f, 1) };
 
         var ball = e.Ball = Add<PlayerCtrl>("Ball");
         ball.gameObject.tag = "Player";
         ball.gameObject.AddComponent<Rigidbody>();
         ball.gameObject.AddComponent<Collider>();
         (ball.cs, ball.rAS, ball.sound) = (rig, 0.1f, Art<AudioClip>("turn"));
-        Killer(ball.transform, new Vector3(-55, -2.75f, 45), new Vector3(100, 1, 100));
-        Killer(ball.transform, new Vector3(0, -2.75f, -55), new Vector3(200, 1, 100));
+        Killer(ball.transform, new(-55, -2.75f, 45), new(100, 1, 100));
+        Killer(ball.transform, new(0, -2.75f, -55), new(200, 1, 100));
 
         var tile = Add<cube>("Cube", prefabs.transform);
         tile.LerpSpeed = 0.1f;
-        tile.transform.localScale = new Vector3(2, 4.5f, 2);
+        tile.transform.localScale = new(2, 4.5f, 2);
         tile.gameObject.AddComponent<Collider>();
         var gem = Add<Diamond>("Diamond", prefabs.transform);
         gem.Sound = Art<AudioClip>("gem");

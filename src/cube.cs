@@ -8,9 +8,8 @@ public class cube : MonoBehaviour
 
     void Update()
     {
-        // Eases onto Target: flies in from above when spawned, sinks once CubeKiller lowers it.
+        // Flies in onto Target, or sinks once CubeKiller lowers it; shrinks away after a restart.
         transform.position = Vector3.Lerp(transform.position, Target, LerpSpeed);
-        // Shrinks away after a restart, until CubeSpawn.ReSet's Destroy takes it.
         if (cubeSmooth)
             transform.localScale = Vector3.Lerp(transform.localScale, Vector3.zero, 0.1f);
     }

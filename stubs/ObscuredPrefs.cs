@@ -1,12 +1,10 @@
-// Stand-in for the anti-cheat toolkit's protected prefs, which no registry serves:
-// the three members the game calls, keeping the values through PlayerPrefs, unprotected.
+// Stand-in for the anti-cheat toolkit's protected prefs, which no registry serves: kept plainly.
 using UnityEngine;
 
-namespace CodeStage.AntiCheat.ObscuredTypes
+namespace CodeStage.AntiCheat.ObscuredTypes;
+
+public static class ObscuredPrefs
 {
-    public static class ObscuredPrefs
-    {
-        public static int GetInt(string key, int defaultValue = 0) => PlayerPrefs.GetInt(key, defaultValue);
-        public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
-    }
+    public static int GetInt(string key, int defaultValue = 0) => PlayerPrefs.GetInt(key, defaultValue);
+    public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
 }

@@ -1,4 +1,6 @@
-// Stand-in for the engine's UI package: only the members the game's scripts call.
+// Stand-in for the engine's UI package, and the SocialPlatforms namespace that ButtonEvent names.
+namespace UnityEngine.SocialPlatforms { }
+
 namespace UnityEngine.UI
 {
     public class Text : Behaviour { public string text = ""; public Color color; }

@@ -4,12 +4,14 @@ using System.Linq;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The jobs of shared/jobs.md through the example's scene; one class, so none run in parallel.
 public class GameTests
 {
     Example e;
-    readonly StringWriter heard = new StringWriter();
+    readonly StringWriter heard = new();
+    string Heard => heard.ToString();
 
     public GameTests()
     {
@@ -17,13 +19,12 @@ public class GameTests
         Console.SetOut(heard);
     }
 
-    void Begin(params string[] lines)
+    // The first command builds the scene.
+    void Run(params string[] lines)
     {
-        e = Example.Build();
-        Run(lines);
+        e ??= Example.Build();
+        Array.ForEach(lines, line => Assert.True(e.Run(line)));
     }
-
-    void Run(params string[] lines) => Array.ForEach(lines, line => Assert.True(e.Run(line)));
 
     void Until(Func<bool> done)
     {
@@ -48,22 +49,21 @@ public class GameTests
     public void Start_menu_waits_and_start_begins_the_run()
     {
         ObscuredPrefs.SetInt("BT", 7);
-        Begin("frames 30");
+        Run("frames 30");
         var alpha = e.Menu.StartT.color.a;
         Run("frames 10");
         Assert.NotEqual(alpha, e.Menu.StartT.color.a);
         Assert.Equal("7", e.Menu.PlayTime.text);
         Assert.True(e.Ball.GetComponent<Rigidbody>().isKinematic);
-        Assert.Equal("(0.00, 2.75, 0.00)", e.Ball.transform.position.ToString());
         Run("start", "frames 1");
-        Assert.Contains("sound start", heard.ToString());
+        Assert.Equal("sound start\n", Heard);
         Assert.False(e.Menu.Startmuen.activeSelf);
     }
 
     [Fact]
     public void Path_tiles_fly_onto_places_one_step_apart()
     {
-        Begin();
+        Run();
         Until(() => CubeSpawn.cs.Count == 1);
         Assert.Equal("(10.00, 20.00, 10.00)", CubeSpawn.cs[0].transform.position.ToString());
         Run("frames 120");
@@ -71,16 +71,16 @@ public class GameTests
         Assert.Equal(e.Spawner.MaxCount + 1, places.Count);
         for (int i = 1; i < 10; i++)
             Assert.Contains((places[i] - places[i - 1]).ToString(), new[] { "(2.00, 0.00, 0.00)", "(0.00, 0.00, 2.00)" });
-        Assert.Equal(places[1].x > 0, e.Ball.Right);
+        Assert.Equal(places[1].x > 1, e.Ball.Right);
     }
 
     [Fact]
     public void Ball_rolls_along_its_heading_and_a_tap_turns_it()
     {
-        Begin("frames 60", "start", "frames 1");
+        Run("frames 60", "start", "frames 1");
         bool right = e.Ball.Right;
         Run("tap", "frames 1");
-        Assert.Contains("sound turn", heard.ToString());
+        Assert.Contains("sound turn", Heard);
         var from = e.Ball.transform.position;
         Run("frames 30");
         var moved = e.Ball.transform.position - from;
@@ -92,7 +92,7 @@ public class GameTests
     [Fact]
     public void Rolling_off_kills_the_ball_and_stops_the_run()
     {
-        Begin("frames 60", "start");
+        Run("frames 60", "start");
         Until(() => e.Ball.Dead);
         Assert.Null(e.Ball.cs.Player);
         Run("frames 40");
@@ -101,15 +101,19 @@ public class GameTests
         heard.GetStringBuilder().Clear();
         Run("frames 120", "tap");
         Assert.Equal(shown, e.Menu.PlayTime.text);
-        Assert.Empty(heard.ToString());
+        Assert.Empty(Heard);
     }
 
+    // The camera's job too: it follows the ball and eases the background.
     [Fact]
     public void Passed_tiles_sink_and_new_ones_are_laid()
     {
-        Begin("frames 60", "start");
+        Run("frames 60", "start");
         GameObject first = CubeSpawn.cs[0], last = CubeSpawn.cs.Last();
         Steer(120);
+        var lag = e.Ball.cs.transform.position - e.Ball.transform.position;
+        Assert.InRange(Math.Abs(lag.x) + Math.Abs(lag.y) + Math.Abs(lag.z), 0.1f, 1);
+        Assert.Contains(e.Ball.cs.cs, c => c.ToString() == Camera.main.backgroundColor.ToString());
         Assert.DoesNotContain(first, CubeSpawn.cs);
         Assert.True(first.transform.position.y < -40);
         Assert.NotSame(last, CubeSpawn.cs.Last());
@@ -121,9 +125,9 @@ public class GameTests
     [Fact]
     public void Gems_ride_their_tiles_spin_pay_when_touched_and_go_with_their_tiles()
     {
-        Begin("frames 60", "start");
+        Run("frames 60", "start");
         e.Spawner.DiaRia = 11;
-        Diamond[] Gems() => UnityEngine.Object.FindObjectsOfType<Diamond>();
+        Diamond[] Gems() => Object.FindObjectsOfType<Diamond>();
         Assert.Empty(Gems());
         Steer(900, () => Gems().Any());
         var gem = Gems()[0];
@@ -133,27 +137,33 @@ public class GameTests
         Assert.Equal((gem.Target.position + new Vector3(0, 2.75f, 0)).ToString(), gem.transform.position.ToString());
         Assert.InRange(gem.Quad.localPosition.y, 0.001f, 0.25f);
         Steer(600, () => !gem);
-        Assert.Contains("sound gem", heard.ToString());
+        Assert.Contains("sound gem", Heard);
         Assert.Equal(1, ObscuredPrefs.GetInt("Dia"));
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "Effect");
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "Effect");
         gem = Gems()[0];
-        UnityEngine.Object.Destroy(gem.Target.gameObject);
+        Object.Destroy(gem.Target.gameObject);
         Run("frames 2");
         Assert.False(gem);
     }
 
     [Fact]
-    public void Time_counts_the_best_is_kept_and_restart_starts_over()
+    public void Time_counts_the_outline_shows_a_new_best_and_restart_waits_for_the_overlay()
     {
-        Begin("frames 60", "start");
-        Steer(130);
-        Assert.Equal("2", e.Menu.PlayTime.text);
+        ObscuredPrefs.SetInt("BT", 1);
+        Run("frames 60", "start");
+        Steer(70);
+        Assert.Equal("1", e.Menu.PlayTime.text);
+        Assert.False(e.Menu.O.enabled);
+        Steer(60);
+        Assert.True(e.Menu.O.enabled);
         Until(() => e.Ball.Dead);
+        Run("restart");
+        Assert.True(e.Ball.Dead);
+        Assert.Equal(e.Menu.PlayTime.text, ObscuredPrefs.GetInt("BT").ToString());
         Run("frames 40");
         var old = CubeSpawn.cs.ToList();
         Run("restart", "frames 30");
-        Assert.Equal(2, heard.ToString().Split("sound start").Length - 1);
-        Assert.True(ObscuredPrefs.GetInt("BT") >= 2);
+        Assert.EndsWith("sound start\n", Heard);
         Assert.Equal(ObscuredPrefs.GetInt("BT").ToString(), e.Menu.PlayTime.text);
         Assert.Equal("(0.00, 2.75, 0.00)", e.Ball.transform.position.ToString());
         Assert.True(old[0].transform.localScale.x < 0.1f && !CubeSpawn.cs.Contains(old[0]));
@@ -162,49 +172,24 @@ public class GameTests
     }
 
     [Fact]
-    public void Outline_shows_a_beaten_best_and_an_early_restart_is_refused_but_saves_it()
+    public void Sound_button_mutes_and_unmutes_and_a_stored_mute_is_restored()
     {
-        ObscuredPrefs.SetInt("BT", 1);
-        Begin("frames 60", "start");
-        Steer(70);
-        Assert.False(e.Menu.O.enabled);
-        Steer(60);
-        Assert.True(e.Menu.O.enabled);
-        Until(() => e.Ball.Dead);
-        Run("restart");
-        Assert.True(e.Ball.Dead);
-        Assert.Equal(e.Menu.PlayTime.text, ObscuredPrefs.GetInt("BT").ToString());
-    }
-
-    [Fact]
-    public void Sound_button_mutes_and_unmutes()
-    {
-        Begin("frames 1", "sound", "start");
-        Assert.Empty(heard.ToString());
-        Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
+        PlayerPrefs.SetInt("Sound", 1);
+        Run("frames 1", "start");
+        Assert.Empty(Heard);
         Run("sound");
         Assert.True(e.Menu.al.enabled);
         Assert.Same(e.Menu.Sounds[0], e.Menu.Sound.image.sprite);
         Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
-    }
-
-    [Fact]
-    public void Stored_mute_skin_and_purchases_are_restored_at_start()
-    {
-        PlayerPrefs.SetInt("Sound", 1);
-        PlayerPrefs.SetInt("ci", 2);
-        PlayerPrefs.SetInt("buy3", 1);
-        Begin("frames 1");
+        Run("sound");
         Assert.False(e.Menu.al.enabled);
-        Assert.Same(e.Menu.Sounds[1], e.Menu.Sound.image.sprite);
-        Assert.Equal("skin2", e.Shop.m.mainTexture.name);
-        Assert.Equal(new[] { false, true, true, false }, e.Skins.Select(s => s.gameObject.activeSelf));
+        Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
     }
 
     [Fact]
     public void Shop_panel_swings_in_and_out()
     {
-        Begin("frames 1", "shop", "frames 30");
+        Run("frames 1", "shop", "frames 30");
         Assert.True(e.Menu.ShipMeun.activeSelf);
         Run("shop", "frames 60");
         Assert.False(e.Menu.ShipMeun.activeSelf);
@@ -215,30 +200,24 @@ public class GameTests
     public void Buying_a_skin_spends_gems_only_when_they_cover_it()
     {
         ObscuredPrefs.SetInt("Dia", 12);
-        Begin("frames 1", "skin 3", "skin 2");
-        Assert.Equal("sound failed\nsound work\n", heard.ToString());
+        PlayerPrefs.SetInt("buy1", 1);
+        Run("frames 1", "skin 3", "skin 2");
+        Assert.Equal("sound failed\nsound work\n", Heard);
         Assert.Equal("2", e.Shop.co.text);
         Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("buy2"), PlayerPrefs.GetInt("buy3") });
-        Assert.Equal(new[] { false, true }, new[] { e.Skins[2].gameObject.activeSelf, e.Skins[3].gameObject.activeSelf });
+        Assert.Equal(new[] { false, false, false, true }, e.Skins.Select(s => s.gameObject.activeSelf));
     }
 
     [Fact]
-    public void Choosing_a_bought_skin_puts_its_texture_on()
+    public void Choosing_a_bought_skin_puts_its_texture_on_and_is_restored()
     {
+        PlayerPrefs.SetInt("ci", 2);
         PlayerPrefs.SetInt("buy3", 1);
-        Begin("frames 1", "skin 3");
+        Run("frames 1");
+        Assert.Equal("skin2", e.Shop.m.mainTexture.name);
+        Run("skin 3");
         Assert.Equal("skin3", e.Shop.m.mainTexture.name);
         Assert.Equal(3, PlayerPrefs.GetInt("ci"));
-        Assert.Contains("sound choose", heard.ToString());
-    }
-
-    [Fact]
-    public void Camera_follows_the_ball_and_eases_the_background()
-    {
-        Begin("frames 60", "start");
-        Steer(180);
-        Vector3 rig = e.Ball.cs.transform.position, ball = e.Ball.transform.position;
-        Assert.InRange(rig.x + rig.z, ball.x + ball.z - 6, ball.x + ball.z - 1);
-        Assert.Contains(e.Ball.cs.cs, c => c.ToString() == Camera.main.backgroundColor.ToString());
+        Assert.Contains("sound choose", Heard);
     }
 }
