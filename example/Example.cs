@@ -79,19 +79,21 @@ public class Example
         m.Sound = Add<Button>("Sound", m.Startmuen.transform);
         m.Sounds = new[] { Art<Sprite>("sound on"), Art<Sprite>("sound off") };
         m.Sound.image = m.Sound.gameObject.AddComponent<Image>();
-        m.Sound.image.sprite = m.Sounds[0];
 
         var shop = e.Shop = m.ShipMeun.AddComponent<ChangeTex>();
         (shop.m, shop.Sound) = (Art<Material>("Ball"), Art<AudioClip>("choose"));
         shop.ts = Enumerable.Range(0, 4).Select(i => Art<Texture>("skin" + i)).ToArray();
         shop.co = Add<Text>("Balance", m.ShipMeun.transform);
-        e.Skins = Enumerable.Range(0, 4).Select(i => Add<BuuTexButton>("Buy", m.ShipMeun.transform)).ToArray();
+        e.Skins = new BuuTexButton[4];
         for (int i = 0; i < 4; i++)
-            (e.Skins[i].index, e.Skins[i].Count, e.Skins[i].WorkSound, e.Skins[i].FiledSound) = (i, i * 5, Art<AudioClip>("work"), Art<AudioClip>("failed"));
+        {
+            var skin = e.Skins[i] = Add<BuuTexButton>("Buy", m.ShipMeun.transform);
+            (skin.index, skin.Count, skin.WorkSound, skin.FiledSound) = (i, i * 5, Art<AudioClip>("work"), Art<AudioClip>("failed"));
+        }
         return e;
     }
 
-    // Does what the player's touch or a button's wiring would; false for a line it doesn't know.
+    // Does what a touch or a button's wiring would; false for a line it doesn't know.
     public bool Run(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the members the game's scripts call, and a frame loop (Engine) for
-// the example. A child's position is its parent's plus its offset; a collider is a box of its localScale.
+// Stand-in for the Unity engine: the members the scripts call, and a frame loop (Engine) for the
+// example. A child sits at its parent's position plus its offset; a collider is a box of its localScale.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -198,7 +198,7 @@ public class Material : Object { public Texture mainTexture; }
 
 public static class AudioSource
 {
-    // No audio device: a clip that would be heard is written out instead.
+    // No audio device: a clip that would be heard is printed.
     public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
     {
         if (Object.FindObjectsOfType<AudioListener>().Any(l => l.enabled))
@@ -217,7 +217,7 @@ public static class PlayerPrefs
 public class RangeAttribute(float min, float max) : Attribute;
 public class AddComponentMenuAttribute(string menuName) : Attribute;
 
-// The engine's part for the host: the scene's objects and one frame of the loop.
+// The host's part: the scene's objects and one frame of the loop.
 public static class Engine
 {
     internal const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -261,11 +261,11 @@ public static class Engine
         touching = now;
     }
 
-    // Reaches private methods too; inactive objects and disabled behaviours get nothing.
+    // Reaches private methods; inactive objects and disabled behaviours get nothing.
     static void Send(string message, Func<MonoBehaviour, bool> to, params object[] args)
     {
         foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
-            if (b && b.enabled && b.gameObject.activeInHierarchy && to(b))
+            if (b.enabled && b.gameObject.activeInHierarchy && to(b))
                 b.GetType().GetMethod(message, Any)?.Invoke(b, args);
     }
 }

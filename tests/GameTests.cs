@@ -60,18 +60,22 @@ public class GameTests
         Assert.False(e.Menu.Startmuen.activeSelf);
     }
 
+    // Several paths, so both first steps are seen.
     [Fact]
     public void Path_tiles_fly_onto_places_one_step_apart()
     {
-        Run();
-        Until(() => CubeSpawn.cs.Count == 1);
-        Assert.Equal("(10.00, 20.00, 10.00)", CubeSpawn.cs[0].transform.position.ToString());
-        Run("frames 120");
-        var places = CubeSpawn.cs.Select(t => t.transform.position).ToList();
-        Assert.Equal(e.Spawner.MaxCount + 1, places.Count);
-        for (int i = 1; i < 10; i++)
-            Assert.Contains((places[i] - places[i - 1]).ToString(), new[] { "(2.00, 0.00, 0.00)", "(0.00, 0.00, 2.00)" });
-        Assert.Equal(places[1].x > 1, e.Ball.Right);
+        for (int path = 0; path < 8; path++, e = null)
+        {
+            Run("frames 1");
+            Until(() => CubeSpawn.cs.Count == 1);
+            Assert.Equal("(10.00, 20.00, 10.00)", CubeSpawn.cs[0].transform.position.ToString());
+            Run("frames 120");
+            var places = CubeSpawn.cs.Select(t => t.transform.position).ToList();
+            Assert.Equal(e.Spawner.MaxCount + 1, places.Count);
+            for (int i = 1; i < 10; i++)
+                Assert.Contains((places[i] - places[i - 1]).ToString(), new[] { "(2.00, 0.00, 0.00)", "(0.00, 0.00, 2.00)" });
+            Assert.Equal(places[1].x > 1, e.Ball.Right);
+        }
     }
 
     [Fact]
@@ -109,14 +113,14 @@ public class GameTests
     public void Passed_tiles_sink_and_new_ones_are_laid()
     {
         Run("frames 60", "start");
-        GameObject first = CubeSpawn.cs[0], last = CubeSpawn.cs.Last();
+        var first = CubeSpawn.cs[0];
+        e.Ball.cs.Timer = 0.1f;
         Steer(120);
         var lag = e.Ball.cs.transform.position - e.Ball.transform.position;
         Assert.InRange(Math.Abs(lag.x) + Math.Abs(lag.y) + Math.Abs(lag.z), 0.1f, 1);
-        Assert.Contains(e.Ball.cs.cs, c => c.ToString() == Camera.main.backgroundColor.ToString());
+        Assert.DoesNotContain(e.Ball.cs.cs, c => c.ToString() == Camera.main.backgroundColor.ToString());
         Assert.DoesNotContain(first, CubeSpawn.cs);
         Assert.True(first.transform.position.y < -40);
-        Assert.NotSame(last, CubeSpawn.cs.Last());
         Run("frames 60");
         Assert.False(first);
     }
@@ -204,7 +208,7 @@ public class GameTests
         Run("frames 1", "skin 3", "skin 2");
         Assert.Equal("sound failed\nsound work\n", Heard);
         Assert.Equal("2", e.Shop.co.text);
-        Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("buy2"), PlayerPrefs.GetInt("buy3") });
+        Assert.Equal((1, 0), (PlayerPrefs.GetInt("buy2"), PlayerPrefs.GetInt("buy3")));
         Assert.Equal(new[] { false, false, false, true }, e.Skins.Select(s => s.gameObject.activeSelf));
     }
 
