@@ -100,9 +100,8 @@ public class ButtonEvent : MonoBehaviour
                 ShipMeun.transform.rotation = Quaternion.Slerp(ShipMeun.transform.rotation, Quaternion.Euler(0, 90, 0), 0.6f);
             }
 
-            // Exact equality on the slerped angle; the menu is hidden only once the rotation lands
-            // on exactly 90.
-            if(ShipMeun.transform.rotation.eulerAngles.y == 90)
+            // Hidden once the rotation is within 0.01 of 90.
+            if(Mathf.Abs(ShipMeun.transform.rotation.eulerAngles.y - 90) < 0.01f)
             {
                 ShipMeun.SetActive(false);
             }

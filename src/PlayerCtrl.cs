@@ -38,11 +38,11 @@ public class PlayerCtrl : MonoBehaviour
             }
             if (!Dead)
             {
-                // Scaled by frame time: 250 at 60 fps gives about 4.2 units per second.
+                // 250 gives about 4.2 units per second, whatever the frame rate.
                 if (Right)
-                    r.velocity = Vector3.right * MoveSpeed * Time.deltaTime;
+                    r.velocity = Vector3.right * (MoveSpeed / 60);
                 else
-                    r.velocity = Vector3.forward * MoveSpeed * Time.deltaTime;
+                    r.velocity = Vector3.forward * (MoveSpeed / 60);
             }
             // Speed grows 0.8 per second, even after death.
             MoveSpeed += Time.deltaTime * 0.8f;

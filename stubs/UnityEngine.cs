@@ -162,6 +162,7 @@ public record struct Color(float r, float g, float b, float a)
 public static class Mathf
 {
     public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
+    public static float Abs(float f) => Math.Abs(f);
     public static float PingPong(float t, float length) => length - Math.Abs(t % (2 * length) - length);
 }
 
@@ -174,7 +175,7 @@ public static class Random
 
 public static class Time
 {
-    public static float deltaTime => 1 / 60f;
+    public static float deltaTime = 1 / 60f;
     public static float time { get; internal set; }
 }
 

@@ -16,6 +16,7 @@ public class GameTests
     public GameTests()
     {
         PlayerPrefs.DeleteAll();
+        Time.deltaTime = 1 / 60f;
         Console.SetOut(heard);
     }
 
@@ -86,11 +87,12 @@ public class GameTests
         Run("tap", "frames 1");
         Assert.Contains("sound turn", Heard);
         var from = e.Ball.transform.position;
+        Time.deltaTime = 1 / 30f;
         Run("frames 30");
         var moved = e.Ball.transform.position - from;
         Assert.Equal(0, right ? moved.x : moved.z);
-        Assert.InRange(right ? moved.z : moved.x, 2.08f, 2.09f);
-        Assert.InRange(e.Ball.MoveSpeed, 250.4f, 250.5f);
+        Assert.InRange(right ? moved.z : moved.x, 4.16f, 4.18f);
+        Assert.InRange(e.Ball.MoveSpeed, 250.8f, 250.9f);
     }
 
     [Fact]
