@@ -11,7 +11,7 @@ public class Example
     public PlayerCtrl Ball;
     public CubeSpawn Spawner;
     public ChangeTex Shop;
-    public BuuTexButton[] Skins;
+    public BuyTexButton[] Skins;
 
     static T Add<T>(string name, Transform parent = null) where T : Component, new()
     {
@@ -84,10 +84,10 @@ public class Example
         (shop.m, shop.Sound) = (Art<Material>("Ball"), Art<AudioClip>("choose"));
         shop.ts = Enumerable.Range(0, 4).Select(i => Art<Texture>("skin" + i)).ToArray();
         shop.co = Add<Text>("Balance", m.ShipMeun.transform);
-        e.Skins = new BuuTexButton[4];
+        e.Skins = new BuyTexButton[4];
         for (int i = 0; i < 4; i++)
         {
-            var skin = e.Skins[i] = Add<BuuTexButton>("Buy", m.ShipMeun.transform);
+            var skin = e.Skins[i] = Add<BuyTexButton>("Buy", m.ShipMeun.transform);
             (skin.index, skin.Count, skin.WorkSound, skin.FiledSound) = (i, i * 5, Art<AudioClip>("work"), Art<AudioClip>("failed"));
         }
         return e;

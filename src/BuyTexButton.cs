@@ -1,6 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-public class BuuTexButton : MonoBehaviour
+public class BuyTexButton : MonoBehaviour
 {
     public int Count;
     public int index;
