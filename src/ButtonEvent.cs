@@ -21,10 +21,10 @@ public class ButtonEvent : MonoBehaviour
     public GameObject ShipMeun;
     public Text PlayTime;
     float time;
-    int Btime;
+    int bestTime;
     public AudioClip StartAudio;
     int Maxtime;
-    bool Soundlisl = true;
+    bool soundOn = true;
     bool shopping;
 
     public void ShopOpen()
@@ -33,12 +33,12 @@ public class ButtonEvent : MonoBehaviour
     }
     void Start()
     {
-        Btime = ObscuredPrefs.GetInt("BT", 0);
+        bestTime = ObscuredPrefs.GetInt("BT", 0);
 
         // A stored "Sound" of 1 means muted; a missing key reads as 0, so sound starts enabled.
         if(PlayerPrefs.GetInt("Sound") == 1)
         {
-            Soundlisl = false;
+            soundOn = false;
             al.enabled = false;
             Sound.image.sprite = Sounds[1];
         }
@@ -74,7 +74,7 @@ public class ButtonEvent : MonoBehaviour
             Startmuen.SetActive(false);
 
             // The outline stays on only while this run beats the saved best.
-            if(Maxtime > Btime)
+            if(Maxtime > bestTime)
             {
                 O.enabled = true;
             }
@@ -88,12 +88,12 @@ public class ButtonEvent : MonoBehaviour
         {
             Startmuen.SetActive(true);
             O.enabled = true;
-            PlayTime.text = Btime.ToString();
+            PlayTime.text = bestTime.ToString();
             StartT.color = new Color(0.2f, 0.2f, 0.2f, Mathf.PingPong(Time.time,1));
 
             if (shopping)
             {
-                ShipMeun.transform.rotation = Quaternion.Slerp(ShipMeun.transform.rotation, Quaternion.Euler(0, 0, 0), 0.5f);
+                ShipMeun.transform.rotation = Quaternion.Slerp(ShipMeun.transform.rotation, Quaternion.identity, 0.5f);
             }
             else
             {
@@ -117,8 +117,8 @@ public class ButtonEvent : MonoBehaviour
     /// </summary>
     public void SoundLis()
     {
-        Soundlisl = !Soundlisl;
-        if (Soundlisl)
+        soundOn = !soundOn;
+        if (soundOn)
         {
             PlayerPrefs.SetInt("Sound", 0);
             al.enabled = true;
@@ -140,7 +140,7 @@ public class ButtonEvent : MonoBehaviour
         {
             ObscuredPrefs.SetInt("BT", Maxtime);
         }
-        Btime = ObscuredPrefs.GetInt("BT",0);
+        bestTime = ObscuredPrefs.GetInt("BT",0);
 
         // Refuses to restart until the death overlay is almost fully drawn.
         if (BakcImage.fillAmount < 0.95f)

@@ -28,9 +28,8 @@ public class CameraSync : MonoBehaviour
 
         Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, cs[cIndex], 0.05f);
         
-        Vector3 vector;
         // Velocity restarts at zero every frame, so SmoothDamp carries no momentum between frames.
-        vector = new Vector3();
-        if (Player)transform.position = Vector3.SmoothDamp(transform.position, Player.transform.position, ref vector, Stime * Time.deltaTime);
+        Vector3 velocity = Vector3.zero;
+        if (Player)transform.position = Vector3.SmoothDamp(transform.position, Player.position, ref velocity, Stime * Time.deltaTime);
     }
 }

@@ -48,7 +48,7 @@ public class CubeSpawn : MonoBehaviour
                 if(Random.Range(0f, 11f) < DiaRia && counts >= MaxCount + 5)
                 {
                     Instantiate(Diamond, c.transform.position,
-                        Quaternion.Euler(45, 45, 0)).GetComponent<Diamond>().Target = c.gameObject.transform;
+                        Quaternion.Euler(45, 45, 0)).GetComponent<Diamond>().Target = c.transform;
                 }
                 cs.Add(c.gameObject);
                 c.Target = Po;

@@ -15,7 +15,7 @@ public class Diamond : MonoBehaviour
         {
             // Rides 2.75 above its tile while the quad bobs between 0 and 0.25.
             transform.position = Target.position + new Vector3(0, 2.75f, 0);
-            Quad.transform.localPosition = new Vector3(0, Mathf.PingPong(Time.time * 0.3f, .25f), 0);
+            Quad.localPosition = new Vector3(0, Mathf.PingPong(Time.time * 0.3f, .25f), 0);
         }        
     }
     private void OnTriggerEnter(Collider other)

@@ -22,7 +22,7 @@ public class PlayerCtrl : MonoBehaviour
     {
         Starting = false;
         Dead = false;       
-        cs.Player = gameObject.transform;
+        cs.Player = transform;
         MoveSpeed = 250;
     }
 
