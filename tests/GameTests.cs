@@ -6,7 +6,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The jobs of shared/jobs.md through the example's scene; one class, so none run in parallel.
+// The game through the example's scene; one class, so none run in parallel.
 public class GameTests
 {
     Example e;
@@ -110,7 +110,7 @@ public class GameTests
         Assert.Empty(Heard);
     }
 
-    // The camera's job too: it follows the ball and eases the background.
+    // The camera too: it follows the ball and eases the background.
     [Fact]
     public void Passed_tiles_sink_and_new_ones_are_laid()
     {
@@ -127,7 +127,7 @@ public class GameTests
         Assert.False(first);
     }
 
-    // The rotator's job too: the gem spins.
+    // The rotator too: the gem spins.
     [Fact]
     public void Gems_ride_their_tiles_spin_pay_when_touched_and_go_with_their_tiles()
     {
@@ -201,7 +201,7 @@ public class GameTests
         Assert.False(e.Menu.ShipMeun.activeSelf);
     }
 
-    // The balance's job too: the shop shows it.
+    // The balance too: the shop shows it.
     [Fact]
     public void Buying_a_skin_spends_gems_only_when_they_cover_it()
     {
